@@ -413,11 +413,9 @@ public class GameManager : MonoBehaviour {
             NextContinueLevelButton.text = "Next Level";
         }
 
-        // On the last level the Next button's parent is hidden; this also clamps CurrentLevel.
-        if (CheckIfGameFinished ())
-        {
-            NextContinueLevelButton.transform.parent.gameObject.SetActive (false);
-        }
+        // After the last level the Next button's parent is hidden, outside endless mode; after
+        // any other level it shows again.
+        NextContinueLevelButton.transform.parent.gameObject.SetActive (EndlessMode || CurrentLevel < Levels.Length - 1);
 
         Sf.StartFadeOut ();
 
