@@ -12,6 +12,7 @@ public static class Program {
         Scenes.Endless = args.Contains ("endless");
         Scenes.Register ();
         Engine.Load (0);
+        Console.WriteLine (Status ());
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine ()) != null && line.Trim () != "quit") {
             string[] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
