@@ -107,6 +107,8 @@ public class GameManager : MonoBehaviour {
         PauseGame = !UI_InGame.activeSelf;
 
         if (Input.GetKeyDown (KeyCode.Escape) && !UI_LevelFinished.activeSelf && !UI_LevelFailed.activeSelf && !UI_LevelSelection.activeSelf && !UI_MainMenu.active && !UI_SkinsMenu.activeSelf) {
+            if (!UI_Garage.activeSelf)
+                PauseTheGame ();
             SoundManager.Instance.ClickSound ();
         }
 

@@ -17,7 +17,8 @@ public class Game_LevelButton : MonoBehaviour {
 		string[] numbers = Regex.Split(transform.name, @"\D+");
 		foreach (string value in numbers)
 		{
-			int.TryParse(value, out Num);
+			if (value != "")
+				int.TryParse(value, out Num);
 		}
 		// Button n opens when index n-1 is at most the saved unlocked index, so level 1 is always
 		// open.

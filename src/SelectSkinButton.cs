@@ -12,7 +12,8 @@ public class SelectSkinButton : MonoBehaviour
         string[] numbers = Regex.Split(transform.name, @"\D+");
         foreach (string value in numbers)
         {
-            int.TryParse(value, out Num);
+            if (value != "")
+                int.TryParse(value, out Num);
         }
         // Button names are 1-based; skin keys are 0-based, so "Skin3" checks Skin_2.
         if (PlayerPrefs.GetInt("Skin_" + (Num - 1) + "_Unlocked") == 1)

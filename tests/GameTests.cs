@@ -106,6 +106,9 @@ public class GameTests {
         Click ("GameManager", "ShowUI", gm.UI_LevelSelection);
         Assert.False (Locked ("Level1") || Locked ("Level2"));
         Assert.True (Locked ("Level3"));
+        Object.Instantiate (Find ("Level3"));
+        Run (1);
+        Assert.True (Locked ("Level3(Clone)"));
         Click ("Level3", "LevelButtonPressed");
         Assert.False (gm.IsGameOver);
         Click ("Level2", "LevelButtonPressed");
@@ -178,6 +181,7 @@ public class GameTests {
         Engine.PressKey (KeyCode.Escape);
         Run (1);
         Assert.Contains ("Sound: Click", log.ToString ());
+        Assert.Equal (new[] { "UI_PauseMenu" }, Panels ());
         Click ("GameManager", "ShowUI", gm.UI_LevelFailed);
         Click ("GameManager", "PauseTheGame");
         Assert.Equal (new[] { "UI_LevelFailed" }, Panels ());
